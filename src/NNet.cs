@@ -227,6 +227,28 @@ namespace Ummon {
 		}
 
 
+		////////////////////////////////////////////////////////
+		//  Learn from one input/output pair (back-propagation)
+		/////////////////////
+		public void Train(double[] sampleInputs, double[] sampleOutputs) {
+			Pass(sampleInputs);
+
+			int O = _numLayersTotal - 1;
+			for (int j = 0; j < _szOutput; j++) {
+				_matrix[O][j].err = (sampleOutputs[j] - _matrix[O][j].act) * fsigmoid(_matrix[O][j].sum);
+			}
+
+			for (int I = O - 1; I >= 0; I--) {
+				for (int j = 0; j < _szLayer[I]; j++) {
+					double sum = 0;
+					for (int k = 0; k < _szLayer[I + 1]; k++) {
+						sum += _matrix[I + 1][k].err * _matrix[I][j].wt[k];
+						_matrix[I][j].wt[k] += _plasticity * _matrix[I + 1][k].err * _matrix[I][j].act;
+					}
+					_matrix[I][j].err = sum * fsigmoid(_matrix[I][j].sum);
+				}
+			}
+		}
 
 
 		#endregion Public Methods

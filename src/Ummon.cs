@@ -1087,7 +1087,12 @@ namespace Ummon
 		}
 		
 		private void PhonemeTrainAll() {
-
+			isCycling = true;
+			do {
+				Invoke(new EventHandler(btnTrain_Click), new object[] { null, EventArgs.Empty });
+			} while (!mustStopCycling && determineReadiness(true, true, true).Length == 0);
+			isCycling = false;
+			mustStopCycling = false;
 		}
 	}
 }
