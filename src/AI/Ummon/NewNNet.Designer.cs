@@ -60,7 +60,6 @@ namespace Ummon
 			this.nudInputs.Name = "nudInputs";
 			this.nudInputs.Size = new System.Drawing.Size(72, 20);
 			this.nudInputs.TabIndex = 2;
-			this.nudInputs.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.nudInputs.Value = new System.Decimal(new int[] {
 																	5,
 																	0,
@@ -94,7 +93,6 @@ namespace Ummon
 			this.nudOutputs.Name = "nudOutputs";
 			this.nudOutputs.Size = new System.Drawing.Size(72, 20);
 			this.nudOutputs.TabIndex = 4;
-			this.nudOutputs.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.nudOutputs.Value = new System.Decimal(new int[] {
 																	 3,
 																	 0,
@@ -128,7 +126,6 @@ namespace Ummon
 			this.nudHiddenLayerSize.Name = "nudHiddenLayerSize";
 			this.nudHiddenLayerSize.Size = new System.Drawing.Size(72, 20);
 			this.nudHiddenLayerSize.TabIndex = 6;
-			this.nudHiddenLayerSize.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.nudHiddenLayerSize.Value = new System.Decimal(new int[] {
 																			 4,
 																			 0,
@@ -152,7 +149,6 @@ namespace Ummon
 			this.nudNumHiddenLayers.Name = "nudNumHiddenLayers";
 			this.nudNumHiddenLayers.Size = new System.Drawing.Size(72, 20);
 			this.nudNumHiddenLayers.TabIndex = 8;
-			this.nudNumHiddenLayers.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.nudNumHiddenLayers.Value = new System.Decimal(new int[] {
 																			 1,
 																			 0,
