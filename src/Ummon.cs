@@ -244,6 +244,7 @@ namespace Ummon
 			// 
 			// menuTrainSetDump
 			// 
+			this.menuTrainSetDump.Enabled = false;
 			this.menuTrainSetDump.Index = 1;
 			this.menuTrainSetDump.Shortcut = System.Windows.Forms.Shortcut.CtrlD;
 			this.menuTrainSetDump.Text = "Train Set Dump As";
@@ -572,6 +573,12 @@ namespace Ummon
 
 		private void menuFileSave_Click(object sender, System.EventArgs e)
 		{
+			string ready = determineReadiness(true, false, false);
+			if (ready.Length != 0) {
+				MessageBox.Show(ready, "NetTest Error",
+					MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return;
+			}
 			String filename = net.FileName;
 			if (filename == null)
 			{
@@ -592,6 +599,12 @@ namespace Ummon
 
 		private void menuFileSaveAs_Click(object sender, System.EventArgs e)
 		{
+			string ready = determineReadiness(true, false, false);
+			if (ready.Length != 0) {
+				MessageBox.Show(ready, "NetTest Error",
+					MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return;
+			}
 			if (dlg_SaveNNet.ShowDialog(this) != DialogResult.OK) { return; }
 			String filename=dlg_SaveNNet.FileName;
 

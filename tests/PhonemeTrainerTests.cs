@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text;
 using NUnit.Framework;
 
 namespace Ummon.Tests
@@ -31,6 +32,21 @@ namespace Ummon.Tests
 			Assert.AreEqual(trainer.Count + 1, written.Length);
 			StringAssert.StartsWith("k ", written[3 + 6]);
 			StringAssert.StartsWith("s ", written[3 + 7]);
+		}
+
+		[Test]
+		public void LongTextIsParsedOnceToItsEnd()
+		{
+			// longer than one read; the words after the last sentence end count too
+			StringBuilder text = new StringBuilder();
+			for (int i = 0; i < 230; i++)
+				text.Append("The fox ran. ");
+			text.Append("A cat sat");
+
+			PhonemeTrainer trainer = new PhonemeTrainer(NNetTests.TempFile(text.ToString()));
+
+			// only the sentence end where the first read was cut is left out
+			Assert.AreEqual(3 + text.Length - 1 + 3, trainer.Count);
 		}
 
 		[Test]

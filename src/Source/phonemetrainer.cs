@@ -326,9 +326,14 @@ namespace Ummon
 			char[] buffer = new char[readSize];
 			int bufSize = readSize;
 			int bufStart = 0;
+			int read;
 
-			while( file.Read(buffer, bufStart, bufSize) != 0 )
+			while( (read = file.Read(buffer, bufStart, bufSize)) != 0 )
 			{
+				// at the end of the file the read falls short: clear the rest,
+				// so that no text from before is parsed again
+				Array.Clear(buffer, bufStart + read, bufSize - read);
+
 				// every time it reads, it massages the data in the buffer,
 				// finds where the buffer can be cut (after a sentence, or
 				// after a word if there are enough words), sends the text
@@ -424,12 +429,13 @@ namespace Ummon
 				#endregion
 
 				// cut after the last sentence, or after the last word
-				// if there are more than 8 words; otherwise start over
-				if ( whole_count > 0 )
+				// if there are more than 8 words or the file has ended;
+				// otherwise start over
+				if ( whole_count > 0 && !file.EndOfStream )
 				{
 					last_complete = last_whole;
 				}
-				else if ( word_count > 8 )
+				else if ( word_count > 8 || ( word_count > 0 && file.EndOfStream ) )
 				{
 					last_complete = last_space;
 				}

@@ -408,7 +408,7 @@ namespace Ummon
 
 		private void scroll_Sets_Scroll(object sender, ScrollEventArgs e)
 		{
-			nunIndex=scroll_Sets.Value ;
+			nunIndex=(e == null) ? scroll_Sets.Value : e.NewValue;
 
 			// Update the Input/Target Panels With Current NSetTrainer Values
 
