@@ -1,7 +1,7 @@
 /*
  * Stand-in for the speech program's dicodll.dll, its native dictionary,
  * which can't be had here. It holds only text2phoneme, as PhonemeTrainer
- * (src/Source/phonemetrainer.cs) calls it: each character of the text
+ * (src/PhonemeTrainer.cs) calls it: each character of the text
  * becomes one line "c/PHONEME/F/DURATION/(POS,FREQ)", or two lines for a
  * letter that sounds as two phonemes (x), with F "0" on the first of them.
  * Plain English letter-to-sound rules, no word list; spaces and
