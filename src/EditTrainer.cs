@@ -10,8 +10,8 @@ namespace Ummon
 	/// </summary>
 	public class EditTrainer : System.Windows.Forms.Form
 	{
-		public NSetTrainer nun;
-		public int nunIndex=0;
+		public NSetTrainer trainer;
+		public int setIndex=0;
 		private System.Windows.Forms.GroupBox grpNavigation;
 		private System.Windows.Forms.Panel panel_Inputs;
 		private System.Windows.Forms.GroupBox grp_pInputs;
@@ -39,7 +39,7 @@ namespace Ummon
 			//
 			InitializeComponent();
 
-			nun=theTrainer;
+			trainer=theTrainer;
 
 			Label newLabel;
 			NumericUpDown newLine;
@@ -47,17 +47,17 @@ namespace Ummon
 
 			//	PREPARE ScrollBar
 			scroll_Sets.Minimum=0;
-			scroll_Sets.Maximum=(nun.Count-1);
+			scroll_Sets.Maximum=(trainer.Count-1);
 
 			//	Set LABELS (.Name not used)
 			lbl_ScrollerIndex.Text="0";
 			lbl_ScrollerMaxIndex.Text=scroll_Sets.Maximum.ToString();
-			txt_TrainSetName.Text=nun[0].name;
-			chkUseForTraining.Checked=nun[nunIndex].useForTraining;
+			txt_TrainSetName.Text=trainer[0].name;
+			chkUseForTraining.Checked=trainer[setIndex].useForTraining;
 
 			//	FILL Panels
 			//	FILL Panel_Inputs
-			for (int c=0; c<nun.RequiredInputSize; c++)
+			for (int c=0; c<trainer.RequiredInputSize; c++)
 			{
 				//	Add Control: Label ID Number
 				newLabel=new Label();
@@ -84,7 +84,7 @@ namespace Ummon
 				newLine.Location=new System.Drawing.Point(42, 8 + (c*rowHeight));
 				newLine.Size=new System.Drawing.Size(90, 22);
 				newLine.TextAlign=System.Windows.Forms.HorizontalAlignment.Right;
-				newLine.Value=Convert.ToDecimal((double) nun[0].input[c]);
+				newLine.Value=Convert.ToDecimal((double) trainer[0].input[c]);
 
 				panel_Inputs.Controls.Add(newLine);
 
@@ -92,7 +92,7 @@ namespace Ummon
 			}
 
 			//	FILL Panel_Outputs
-			for (int c=0; c<nun.RequiredOutputSize; c++)
+			for (int c=0; c<trainer.RequiredOutputSize; c++)
 			{
 				//	Add Control: Label ID Number
 				newLabel=new Label();
@@ -119,7 +119,7 @@ namespace Ummon
 				newLine.Location=new System.Drawing.Point(42, 8 + (c*rowHeight));
 				newLine.Size=new System.Drawing.Size(90, 22);
 				newLine.TextAlign=System.Windows.Forms.HorizontalAlignment.Right;
-				newLine.Value=Convert.ToDecimal((double) nun[0].output[c]);
+				newLine.Value=Convert.ToDecimal((double) trainer[0].output[c]);
 
 				panel_Outputs.Controls.Add(newLine);
 
@@ -397,18 +397,18 @@ namespace Ummon
 			switch ( ctrlTypeName )
 			{
 				case "nudinput":
-					nun[nunIndex].input[ndx]=val;
+					trainer[setIndex].input[ndx]=val;
 					break;
 
 				case "nudoutput":
-					nun[nunIndex].output[ndx]=val;
+					trainer[setIndex].output[ndx]=val;
 					break;
 			}
 		}
 
 		private void scroll_Sets_Scroll(object sender, ScrollEventArgs e)
 		{
-			nunIndex=(e == null) ? scroll_Sets.Value : e.NewValue;
+			setIndex=(e == null) ? scroll_Sets.Value : e.NewValue;
 
 			// Update the Input/Target Panels With Current NSetTrainer Values
 
@@ -423,7 +423,7 @@ namespace Ummon
 					string [] namestr=nud.Name.Split('_');
 					int ndx=Convert.ToInt32( namestr[1] ); // Get index from name
 
-					nud.Value=Convert.ToDecimal( nun[nunIndex].input[ndx] );
+					nud.Value=Convert.ToDecimal( trainer[setIndex].input[ndx] );
 				}
 			}
 
@@ -438,28 +438,28 @@ namespace Ummon
 					string [] namestr=nud.Name.Split('_');
 					int ndx=Convert.ToInt32( namestr[1] ); // Get index from name
 
-					nud.Value=Convert.ToDecimal( nun[nunIndex].output[ndx] );
+					nud.Value=Convert.ToDecimal( trainer[setIndex].output[ndx] );
 				}
 			}
 
 			//	Update Value Of Scroller
-			lbl_ScrollerIndex.Text=nunIndex.ToString();
+			lbl_ScrollerIndex.Text=setIndex.ToString();
 
 			//	Update Set Name
-			txt_TrainSetName.Text=nun[nunIndex].name;
+			txt_TrainSetName.Text=trainer[setIndex].name;
 
 			//	Update Used For Training
-			chkUseForTraining.Checked=nun[nunIndex].useForTraining;
+			chkUseForTraining.Checked=trainer[setIndex].useForTraining;
 		}
 
 		private void chkUseForTraining_CheckedChanged(object sender, System.EventArgs e)
 		{
-			nun[nunIndex].useForTraining=chkUseForTraining.Checked;
+			trainer[setIndex].useForTraining=chkUseForTraining.Checked;
 		}
 
 		private void txt_TrainSetName_TextChanged(object sender, System.EventArgs e)
 		{
-			nun[nunIndex].name=txt_TrainSetName.Text;
+			trainer[setIndex].name=txt_TrainSetName.Text;
 		}
 
 		private void btnOK_Click(object sender, System.EventArgs e)
@@ -469,10 +469,10 @@ namespace Ummon
 
 		private void btnNewTrainSet_Click(object sender, System.EventArgs e)
 		{
-			NSetTrainer.TrainSet tSet=new NSetTrainer.TrainSet(nun.RequiredInputSize, nun.RequiredOutputSize);
-			nun.Add(tSet);
+			NSetTrainer.TrainSet tSet=new NSetTrainer.TrainSet(trainer.RequiredInputSize, trainer.RequiredOutputSize);
+			trainer.Add(tSet);
 
-			scroll_Sets.Maximum=(nun.Count-1);
+			scroll_Sets.Maximum=(trainer.Count-1);
 			lbl_ScrollerMaxIndex.Text=scroll_Sets.Maximum.ToString();
 			scroll_Sets.Value=scroll_Sets.Maximum;
 

@@ -128,14 +128,14 @@ namespace Ummon {
 
 		#region Private implementation functions
 
-		System.Random wire = null;
+		System.Random random = null;
 		private double getRandom() {
 			double retVal;
-			if (wire == null) {
-				wire = new Random();
+			if (random == null) {
+				random = new Random();
 			}
-			lock (wire) {
-				retVal = wire.NextDouble();
+			lock (random) {
+				retVal = random.NextDouble();
 			}
 			return retVal;
 		}
@@ -452,12 +452,12 @@ namespace Ummon {
 			}
 		}
 		#endregion
-		public int isWrongSize(NTrainer nun) {
+		public int isWrongSize(NTrainer trainer) {
 			// 0 : works well
 			// 1 : hasn't got the right size
 			// 2 : has got wrong input/output
-			if (_szInput == nun.RequiredInputSize && _szOutput == nun.RequiredOutputSize) {
-				if (_szHidden == nun.SuggestedHiddenSize && _NumHiddenLayers == nun.SuggestedNumHiddenLayers) {
+			if (_szInput == trainer.RequiredInputSize && _szOutput == trainer.RequiredOutputSize) {
+				if (_szHidden == trainer.SuggestedHiddenSize && _NumHiddenLayers == trainer.SuggestedNumHiddenLayers) {
 					return 0;
 				} else {
 					return 1;

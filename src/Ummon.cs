@@ -61,7 +61,7 @@ namespace Ummon
 		private bool mustStopCycling = false;
 		private bool isCycling = false;
 		private System.Windows.Forms.TextBox txtActs;
-		private System.Threading.Thread tre = null;
+		private System.Threading.Thread trainAllThread = null;
 
 		//-----------------------//
 		private System.ComponentModel.Container components = null;
@@ -1093,9 +1093,9 @@ namespace Ummon
 		{
 			if (isCycling) { mustStopCycling = true; return; }
 
-			tre = new System.Threading.Thread(new System.Threading.ThreadStart(PhonemeTrainAll));
-			tre.Priority = System.Threading.ThreadPriority.Lowest;
-			tre.Start();
+			trainAllThread = new System.Threading.Thread(new System.Threading.ThreadStart(PhonemeTrainAll));
+			trainAllThread.Priority = System.Threading.ThreadPriority.Lowest;
+			trainAllThread.Start();
 			
 		}
 		
