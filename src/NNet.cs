@@ -367,7 +367,7 @@ namespace Ummon {
 					case XmlNodeType.Text:
 						string str;
 						int I,j,k;
-						switch( String.IsInterned(theName) ) {
+						switch( theName ) {
 						case "inputsize":
 							try {
 								_szInput = int.Parse(reader.Value, intStyle);

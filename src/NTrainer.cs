@@ -231,7 +231,7 @@ namespace Ummon {
 						theName = reader.Name.ToLower();
 						break;
 					case XmlNodeType.Text:
-						switch( String.IsInterned(theName) ) {
+						switch( theName ) {
 						case "requiredinputsize":
 							try { _RequiredSzInput = int.Parse(reader.Value, intStyle); }
 							catch (System.Exception e) { loadError(theName, e); }
