@@ -84,7 +84,7 @@ namespace Ummon
 				newLine.Location=new System.Drawing.Point(42, 8 + (c*rowHeight));
 				newLine.Size=new System.Drawing.Size(90, 22);
 				newLine.TextAlign=System.Windows.Forms.HorizontalAlignment.Right;
-				newLine.Value=Convert.ToDecimal((double) trainer[0].input[c]);
+				newLine.Value=Convert.ToDecimal(trainer[0].input[c]);
 
 				panel_Inputs.Controls.Add(newLine);
 
@@ -119,7 +119,7 @@ namespace Ummon
 				newLine.Location=new System.Drawing.Point(42, 8 + (c*rowHeight));
 				newLine.Size=new System.Drawing.Size(90, 22);
 				newLine.TextAlign=System.Windows.Forms.HorizontalAlignment.Right;
-				newLine.Value=Convert.ToDecimal((double) trainer[0].output[c]);
+				newLine.Value=Convert.ToDecimal(trainer[0].output[c]);
 
 				panel_Outputs.Controls.Add(newLine);
 

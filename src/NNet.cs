@@ -162,8 +162,7 @@ namespace Ummon {
 				x = 95;
 			}
 			
-			double retVal =  1 / (Math.Exp(-x) + 1);
-			return retVal;
+			return 1 / (Math.Exp(-x) + 1);
 		} 
 
 		private double fsigmoid(double x) {

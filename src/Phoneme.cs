@@ -31,7 +31,7 @@ namespace Ummon
 			if ( toStringRep != null )
 				return;
 
-			toStringRep = new string[45] {
+			toStringRep = new string[] {
 					"_", "p", "p_h", "t",  "t_h",  "4",
 					"k", "k_h", "b", "d",  "g",
 					"f", "s",   "S",  "tS", "T",  "v",
@@ -60,17 +60,17 @@ namespace Ummon
 			for ( int c = 0; c < 256; c++ )
 				charToPos[c] = 0;
 			for ( char c = 'a'; c <= 'z'; c++ )
-				charToPos[(int) c] = (byte)(1 + c - 'a');
+				charToPos[c] = (byte)(1 + c - 'a');
 			for ( char c = 'A'; c <= 'Z'; c++ )
-				charToPos[(int) c] = (byte)(1 + c - 'A');
-			charToPos[(int) ' '] = 0;
-			charToPos[(int) '\''] = 27;
-			charToPos[(int) ','] = 28;
-			charToPos[(int) ';'] = 29;
-			charToPos[(int) ':'] = 30;
-			charToPos[(int) '.'] = 31;
-			charToPos[(int) '!'] = 32;
-			charToPos[(int) '?'] = 33;
+				charToPos[c] = (byte)(1 + c - 'A');
+			charToPos[' '] = 0;
+			charToPos['\''] = 27;
+			charToPos[','] = 28;
+			charToPos[';'] = 29;
+			charToPos[':'] = 30;
+			charToPos['.'] = 31;
+			charToPos['!'] = 32;
+			charToPos['?'] = 33;
 
 			getPitch = new Regex(@"\( \s*(\d+),\s*(\d+)\s* \)", RegexOptions.IgnorePatternWhitespace);
 		}
@@ -87,9 +87,7 @@ namespace Ummon
 			// see the phoneme, the second set is how
 			// to go from the first to the end of the phoneme
 
-			string phone = databaseString;
-
-			string[] parts = phone.Split('/');
+			string[] parts = databaseString.Split('/');
 
 			input = parts[0][0];
 			object obj = toIntRep[parts[1]];
@@ -141,9 +139,7 @@ namespace Ummon
 			// a two-part phoneme: how to go from the first
 			// set to the end of the phoneme
 
-			string phone = databaseString;
-
-			string[] parts = phone.Split('/');
+			string[] parts = databaseString.Split('/');
 
 			object obj = toIntRep[parts[1]];
 			output2 = (obj == null) ? 0 : (int)obj;

@@ -834,10 +834,10 @@ namespace Ummon
 				return;
 			}
 
-			if (nudTrainingSessions.Value < (decimal)1)
-			{ nudTrainingSessions.Value = (decimal)100; }
+			if (nudTrainingSessions.Value < 1)
+			{ nudTrainingSessions.Value = 100; }
 			int numSessions = Convert.ToInt32(nudTrainingSessions.Value);
-			nudTrainingSessions.Value = (decimal) numSessions; // Exposes garbage characters, if any.
+			nudTrainingSessions.Value = numSessions; // Exposes garbage characters, if any.
 
 			try
 			{
