@@ -106,7 +106,7 @@ namespace Ummon
 		public void doNet(NNet net, StringBuilder buffer)
 		{
 			Phoneme curPhoneme = null;
-			string inputPhoneme, secondPhoneme;
+			string phone, pitch;
 			double duration1;
 			int curve1_Pos, curve1_Freq;
 			double[] input = new double[RequiredInputSize];
@@ -115,11 +115,11 @@ namespace Ummon
 
 			// indexes of the output neurons set for the
 			// current phoneme, cleared again before the next one
-			int pitch_1_idx = 0;			// phoneme of the first part
+			int phone_1_idx = 0;			// phoneme of the first part
 			int duration_1_idx = 0;
 			int pitch_1_Pos = 0;
 			int pitch_1_Freq = 0;
-			int pitch_2_idx = 0;			// phoneme of the second part
+			int phone_2_idx = 0;			// phoneme of the second part
 			int duration_2_idx = 0;
 			int pitch_2_Pos = 0;
 			int pitch_2_Freq = 0;
@@ -168,8 +168,8 @@ namespace Ummon
 
 				if ( buffer == null )
 				{
-					output[pitch_1_idx] = 0;
-					output[pitch_2_idx] = 0;
+					output[phone_1_idx] = 0;
+					output[phone_2_idx] = 0;
 					output[duration_1_idx] = 0;
 					output[duration_2_idx] = 0;
 					output[pitch_1_Pos] = 0;
@@ -177,24 +177,24 @@ namespace Ummon
 					output[pitch_2_Pos] = 0;
 					output[pitch_2_Freq] = 0;
 
-					pitch_1_idx = curPhoneme.output1;
+					phone_1_idx = curPhoneme.output1;
 					duration_1_idx = curPhoneme.duration1 + _neuronDuration1_Index;
 					pitch_1_Pos = curPhoneme.pitchCurve1_Pos + _neuronPitch1_Pos_Index;
 					pitch_1_Freq = curPhoneme.pitchCurve1_Freq + _neuronPitch1_Freq_Index;
 
-					output[pitch_1_idx] = 1;
+					output[phone_1_idx] = 1;
 					output[duration_1_idx] = 1;
 					output[pitch_1_Pos] = 1;
 					output[pitch_1_Freq] = 1;
 
 					if ( curPhoneme.hasTwoParts == true )
 					{
-						pitch_2_idx = curPhoneme.output2 + Phoneme.totalPhonemes;
+						phone_2_idx = curPhoneme.output2 + Phoneme.totalPhonemes;
 						duration_2_idx = curPhoneme.duration2 + _neuronDuration2_Index;
 						pitch_2_Pos = curPhoneme.pitchCurve2_Pos + _neuronPitch2_Pos_Index;
 						pitch_2_Freq = curPhoneme.pitchCurve2_Freq + _neuronPitch2_Freq_Index;
 
-						output[pitch_2_idx] = 1;
+						output[phone_2_idx] = 1;
 						output[duration_2_idx] = 1;
 						output[pitch_2_Pos] = 1;
 						output[pitch_2_Freq] = 1;
@@ -205,7 +205,7 @@ namespace Ummon
 				else
 				{
 					net.Pass(input);
-					inputPhoneme = "_";
+					phone = "_";
 					duration1 = 0;
 					curve1_Pos = 0;
 					curve1_Freq = 0;
@@ -214,7 +214,7 @@ namespace Ummon
 					{
 						if ( net.Outputs[output1idx] > minActivation )
 						{
-							inputPhoneme = Phoneme.toStringRep[output1idx];
+							phone = Phoneme.toStringRep[output1idx];
 							break;
 						}
 					}
@@ -248,15 +248,15 @@ namespace Ummon
 
 					// don't output the pitch curve if it is at 0
 					if ( curve1_Pos == 0 || curve1_Freq == 0 )
-						secondPhoneme = "";
+						pitch = "";
 					else
-						secondPhoneme = " " + curve1_Pos + " " + curve1_Freq;
+						pitch = " " + curve1_Pos + " " + curve1_Freq;
 
-					buffer.Append(inputPhoneme + " " + duration1 + secondPhoneme + "\n");
+					buffer.Append(phone + " " + duration1 + pitch + "\n");
 
 					if ( curPhoneme.hasTwoParts == true)
 					{
-						inputPhoneme = "_";
+						phone = "_";
 						duration1 = 0;
 						curve1_Pos = 0;
 						curve1_Freq = 0;
@@ -265,7 +265,7 @@ namespace Ummon
 						{
 							if ( net.Outputs[output1idx + Phoneme.totalPhonemes] > minActivation )
 							{
-								inputPhoneme = Phoneme.toStringRep[output1idx];
+								phone = Phoneme.toStringRep[output1idx];
 								break;
 							}
 						}
@@ -299,10 +299,10 @@ namespace Ummon
 
 						// don't output the pitch curve if it is at 0
 						if ( curve1_Pos == 0 || curve1_Freq == 0 )
-							secondPhoneme = "";
+							pitch = "";
 						else
-							secondPhoneme = " " + curve1_Pos + " " + curve1_Freq;
-						buffer.Append(inputPhoneme + " " + duration1 + secondPhoneme + "\n");
+							pitch = " " + curve1_Pos + " " + curve1_Freq;
+						buffer.Append(phone + " " + duration1 + pitch + "\n");
 					}
 
 				} // buffer != null
@@ -317,7 +317,7 @@ namespace Ummon
 			FileStream f = new FileStream(fileName, FileMode.Open, FileAccess.Read);
 			StreamReader file = new StreamReader(f);
 
-			#region stuff
+			#region read the text into phonemes
 
 			char thisChar;
 
@@ -557,13 +557,13 @@ namespace Ummon
 		{
 			FileStream f = new FileStream(fileName, FileMode.Create, FileAccess.Write);
 			StreamWriter file = new StreamWriter(f);
-			#region stuff
+			#region write the phonemes
 			string phone;
 			string  pitch;
 
 			double duration1;
-			int pitch1_a;
-			int pitch1_b;
+			int curve1_Pos;
+			int curve1_Freq;
 
 			Phoneme p;
 			for ( int idx = 0; idx < phones.Count; idx ++ )
@@ -572,13 +572,13 @@ namespace Ummon
 
 				phone = Phoneme.toStringRep[p.output1];
 				duration1 = p.duration1 * 12 + 42;
-				pitch1_a = p.pitchCurve1_Pos * 25;
-				pitch1_b = p.pitchCurve1_Freq * 20 + 50;
+				curve1_Pos = p.pitchCurve1_Pos * 25;
+				curve1_Freq = p.pitchCurve1_Freq * 20 + 50;
 
-				if ( pitch1_a == 0 || pitch1_b == 0 )
+				if ( curve1_Pos == 0 || curve1_Freq == 0 )
 					pitch = "";
 				else
-					pitch = " " + pitch1_a + " " + pitch1_b;
+					pitch = " " + curve1_Pos + " " + curve1_Freq;
 
 				file.Write(phone + " " + duration1 + pitch + "\n");
 
@@ -586,13 +586,13 @@ namespace Ummon
 				{
 					phone = Phoneme.toStringRep[p.output2];
 					duration1 = p.duration2 * 12 + 42;
-					pitch1_a = p.pitchCurve2_Pos * 25;
-					pitch1_b = p.pitchCurve2_Freq * 20 + 50;
+					curve1_Pos = p.pitchCurve2_Pos * 25;
+					curve1_Freq = p.pitchCurve2_Freq * 20 + 50;
 
-					if ( pitch1_a == 0 || pitch1_b == 0 )
+					if ( curve1_Pos == 0 || curve1_Freq == 0 )
 						pitch = "";
 					else
-						pitch = " " + pitch1_a + " " + pitch1_b;
+						pitch = " " + curve1_Pos + " " + curve1_Freq;
 
 					file.Write(phone + " " + duration1 + pitch + "\n");
 				}
