@@ -165,7 +165,7 @@ namespace Ummon {
 			return 1 / (Math.Exp(-x) + 1);
 		} 
 
-		private double fsigmoid(double x) {
+		private double sigmoidDerivative(double x) {
 			double a = sigmoid(x);
 			return a * (1-a);
 		}
@@ -234,7 +234,7 @@ namespace Ummon {
 
 			int O = _numLayersTotal - 1;
 			for (int j = 0; j < _szOutput; j++) {
-				_matrix[O][j].err = (sampleOutputs[j] - _matrix[O][j].act) * fsigmoid(_matrix[O][j].sum);
+				_matrix[O][j].err = (sampleOutputs[j] - _matrix[O][j].act) * sigmoidDerivative(_matrix[O][j].sum);
 			}
 
 			for (int I = O - 1; I >= 0; I--) {
@@ -244,7 +244,7 @@ namespace Ummon {
 						sum += _matrix[I + 1][k].err * _matrix[I][j].wt[k];
 						_matrix[I][j].wt[k] += _plasticity * _matrix[I + 1][k].err * _matrix[I][j].act;
 					}
-					_matrix[I][j].err = sum * fsigmoid(_matrix[I][j].sum);
+					_matrix[I][j].err = sum * sigmoidDerivative(_matrix[I][j].sum);
 				}
 			}
 		}
