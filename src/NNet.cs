@@ -272,6 +272,8 @@ namespace Ummon {
 			XmlTextWriter writer = null;
 			
 			try {
+				_errorCode = 0;
+				_errorString = new StringBuilder(2001);
 				writer = new XmlTextWriter(xmlFileName, null);
 				writer.Formatting = System.Xml.Formatting.Indented;
 
@@ -292,7 +294,7 @@ namespace Ummon {
 						writer.WriteString("\n");
 						for (int k = 0; k < _szLayer[i+1]; k++) {
 							writer.WriteString("\t");
-							writer.WriteString(_matrix[i][j].wt[k].ToString().PadLeft(20, ' '));
+							writer.WriteString(_matrix[i][j].wt[k].ToString(System.Globalization.CultureInfo.InvariantCulture).PadLeft(20, ' '));
 						}
 					}
 				}
@@ -309,6 +311,7 @@ namespace Ummon {
 				catch {
 				}
 				saveError( xmlFileName, e );
+				return;
 			}
 			_xmlFileName = xmlFileName;
 		}
@@ -337,6 +340,7 @@ namespace Ummon {
 					//error
 					_errorCode = 2;
 					_errorString.Append("File "+xmlFileName+" is not a valid XML file.\n");
+					reader.Close();
 					return;
 				}
 
@@ -353,6 +357,7 @@ namespace Ummon {
 					// error
 					_errorCode = 2;
 					_errorString.Append("File "+xmlFileName+" is empty, or is not a valid XML::NNet file.\n");
+					reader.Close();
 					return;
 				}
 				
@@ -412,7 +417,7 @@ namespace Ummon {
 									for (j = 0; j < _szLayer[I]; j++) {
 										for (k = 0; k < _szLayer[I+1]; k++) {
 											try {
-												_matrix[I][j].wt[k] = double.Parse(nums[m], dblStyle);
+												_matrix[I][j].wt[k] = double.Parse(nums[m], dblStyle, System.Globalization.CultureInfo.InvariantCulture);
 											}
 											catch (System.Exception e) {
 												loadError("At: weight #"+m+": '"+nums[m]+"'", e); 

@@ -126,6 +126,8 @@ namespace Ummon {
 			XmlTextWriter writer = null;
 			
 			try {
+				_errorCode = 0;
+				_errorString = new StringBuilder(2001);
 				writer = new XmlTextWriter(fileName, null);
 				writer.Formatting = System.Xml.Formatting.Indented;
 
@@ -150,13 +152,13 @@ namespace Ummon {
 					// inputs
 					for (int j = 0; j < _RequiredSzInput; j++) {
 						writer.WriteString(" ");
-						writer.WriteString(((TrainSet)_db[i]).input[j].ToString().PadLeft(20, ' '));
+						writer.WriteString(((TrainSet)_db[i]).input[j].ToString(System.Globalization.CultureInfo.InvariantCulture).PadLeft(20, ' '));
 					}
 					writer.WriteString("\n");
 					// outputs 
 					for (int j = 0; j < _RequiredSzOutput; j++) {
 						writer.WriteString(" ");
-						writer.WriteString(((TrainSet)_db[i]).output[j].ToString().PadLeft(20, ' '));
+						writer.WriteString(((TrainSet)_db[i]).output[j].ToString(System.Globalization.CultureInfo.InvariantCulture).PadLeft(20, ' '));
 					}
 					writer.WriteString("\n  ");
 					writer.WriteEndElement();
@@ -202,6 +204,7 @@ namespace Ummon {
 					//error
 					_errorCode = 2;
 					_errorString.Append("File "+fileName+" is not a valid XML file.\n");
+					reader.Close();
 					return;
 				}
 
@@ -218,6 +221,7 @@ namespace Ummon {
 					// error
 					_errorCode = 2;
 					_errorString.Append("File "+fileName+" is empty, or is not a valid XML::NSetTrainer file.\n");
+					reader.Close();
 					return;
 				}
 				
@@ -265,7 +269,7 @@ namespace Ummon {
 								int j;
 								for (j = 0; j < _RequiredSzInput; j++) {
 									try {
-										temp.input[j] = double.Parse(nums[i], dblStyle);
+										temp.input[j] = double.Parse(nums[i], dblStyle, System.Globalization.CultureInfo.InvariantCulture);
 									}
 									catch (System.Exception e) {
 										loadError("At: input #"+j+": '"+nums[i]+"'", e); 
@@ -276,7 +280,7 @@ namespace Ummon {
 								// TrainSet.output (double[])
 								for (j = 0; j < this._RequiredSzOutput; j++) {
 									try {
-										temp.output[j] = double.Parse(nums[i], dblStyle);
+										temp.output[j] = double.Parse(nums[i], dblStyle, System.Globalization.CultureInfo.InvariantCulture);
 									}
 									catch (System.Exception e) {
 										loadError("At: output #"+j+": '"+nums[i]+"'", e); 

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Globalization;
+using System.Threading;
 using NUnit.Framework;
 
 namespace Ummon.Tests
@@ -12,6 +14,15 @@ namespace Ummon.Tests
 			string fileName = Path.GetTempFileName();
 			File.WriteAllText(fileName, contents);
 			return fileName;
+		}
+
+		// Runs the action with a comma as the decimal mark, as on a German Windows.
+		public static void InCommaCulture(ThreadStart action)
+		{
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			try { action(); }
+			finally { Thread.CurrentThread.CurrentCulture = culture; }
 		}
 
 		public const string AndTrainer = "<?xml version=\"1.0\"?>\n<NSetTrainer>\n"
@@ -29,7 +40,7 @@ namespace Ummon.Tests
 			double[] before = (double[])net.Outputs.Clone();
 			string fileName = Path.GetTempFileName();
 
-			net.ToXMLFile(fileName);
+			InCommaCulture(delegate { net.ToXMLFile(fileName); });
 			NNet loaded = new NNet(fileName);
 
 			Assert.AreEqual(0, net.ErrorCode, net.ErrorString);
@@ -39,18 +50,28 @@ namespace Ummon.Tests
 			loaded.Pass(input);
 			for (int i = 0; i < before.Length; i++)
 				Assert.AreEqual(before[i], loaded.Outputs[i], 1e-12);
+
+			net.ToXMLFile(Path.Combine(fileName, "in-a-file.xml"));
+			Assert.AreEqual(-10, net.ErrorCode);
+			Assert.AreEqual(fileName, net.FileName);
+			net.ToXMLFile(fileName);
+			Assert.AreEqual(0, net.ErrorCode, net.ErrorString);
 		}
 
 		[Test]
 		public void FileThatIsNotAnNNetIsRefused()
 		{
-			NNet trainerFile = new NNet(TempFile(AndTrainer));
+			string trainerFileName = TempFile(AndTrainer);
+			NNet trainerFile = new NNet(trainerFileName);
 			Assert.IsFalse(trainerFile.isValid);
 			StringAssert.Contains("is not a valid XML::NNet file", trainerFile.ErrorString);
+			File.WriteAllText(trainerFileName, "");	// the refused file is closed
 
-			NNet noDeclaration = new NNet(TempFile("<NNet></NNet>"));
+			string noDeclarationFileName = TempFile("<NNet></NNet>");
+			NNet noDeclaration = new NNet(noDeclarationFileName);
 			Assert.IsFalse(noDeclaration.isValid);
 			StringAssert.Contains("is not a valid XML file", noDeclaration.ErrorString);
+			File.WriteAllText(noDeclarationFileName, "");
 
 			NNet badWeight = new NNet(TempFile("<?xml version=\"1.0\"?><NNet><Layout><inputSize>2</inputSize>"
 				+ "<outputSize>1</outputSize><hiddenLayerSize>1</hiddenLayerSize><numHiddenLayers>1</numHiddenLayers>"

@@ -14,8 +14,12 @@ namespace Ummon.Tests
 			trainer[0].input[0] = 0.25;
 			string fileName = Path.GetTempFileName();
 
-			trainer.ToFile(fileName);
+			trainer.ToFile(Path.Combine(fileName, "in-a-file.xml"));
+			Assert.AreEqual(-10, trainer.ErrorCode);
+			NNetTests.InCommaCulture(delegate { trainer.ToFile(fileName); });
 			NSetTrainer loaded = new NSetTrainer(fileName);
+
+			Assert.AreEqual(0, trainer.ErrorCode, trainer.ErrorString);
 
 			Assert.IsTrue(loaded.isValid, loaded.ErrorString);
 			Assert.AreEqual(fileName, loaded.FileName);
@@ -40,9 +44,16 @@ namespace Ummon.Tests
 			Assert.IsFalse(badNumber.isValid);
 			StringAssert.Contains("input #1: 'x'", badNumber.ErrorString);
 
-			NSetTrainer netFile = new NSetTrainer(NNetTests.TempFile("<?xml version=\"1.0\"?><NNet></NNet>"));
+			string netFileName = NNetTests.TempFile("<?xml version=\"1.0\"?><NNet></NNet>");
+			NSetTrainer netFile = new NSetTrainer(netFileName);
 			Assert.IsFalse(netFile.isValid);
 			StringAssert.Contains("is not a valid XML::NSetTrainer file", netFile.ErrorString);
+			File.WriteAllText(netFileName, "");	// the refused file is closed
+
+			string noDeclarationFileName = NNetTests.TempFile("<NSetTrainer></NSetTrainer>");
+			NSetTrainer noDeclaration = new NSetTrainer(noDeclarationFileName);
+			Assert.IsFalse(noDeclaration.isValid);
+			File.WriteAllText(noDeclarationFileName, "");
 
 			NSetTrainer missing = new NSetTrainer(Path.Combine(Path.GetTempPath(), "no-such-trainer.xml"));
 			Assert.IsFalse(missing.isValid);
