@@ -860,9 +860,9 @@ namespace Ummon
 			{
 				MessageBox.Show("Training Error: " + exc.Message + "\n" + exc.StackTrace,
 					"ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				throw exc;
+				this.Cursor = Cursors.Default;
+				if (isCycling) { mustStopCycling = true; }
 			}
-			// No finally, so cursor remains WaitCursor.
 		}
 
 		private void btnTest_Click(object sender, System.EventArgs e)
@@ -888,20 +888,19 @@ namespace Ummon
 			{
 				MessageBox.Show("Testing Error: " + exc.Message + "\n" + exc.StackTrace,
 					"ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				throw exc;
+				this.Cursor = Cursors.Default;
 			}
-			// No finally, so cursor remains WaitCursor.
 		}
 
 
 		public void fillBoxTrain()
 		{
+			boxTrain.Items.Clear();
 			if (ntrn.TrainerType != "NSetTrainer") {
 				return;
 			}
 
 			NSetTrainer strn = (NSetTrainer)ntrn;
-			boxTrain.Items.Clear();
 
 			string ready = determineReadiness(false, true, false);
 			if (ready.Length != 0) {
@@ -1093,6 +1092,7 @@ namespace Ummon
 		{
 			if (isCycling) { mustStopCycling = true; return; }
 
+			isCycling = true;
 			trainAllThread = new System.Threading.Thread(new System.Threading.ThreadStart(PhonemeTrainAll));
 			trainAllThread.Priority = System.Threading.ThreadPriority.Lowest;
 			trainAllThread.Start();
@@ -1100,7 +1100,6 @@ namespace Ummon
 		}
 		
 		private void PhonemeTrainAll() {
-			isCycling = true;
 			do {
 				Invoke(new EventHandler(btnTrain_Click), new object[] { null, EventArgs.Empty });
 			} while (!mustStopCycling && determineReadiness(true, true, true).Length == 0);
