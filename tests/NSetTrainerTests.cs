@@ -20,7 +20,6 @@ namespace Ummon.Tests
 			NSetTrainer loaded = new NSetTrainer(fileName);
 
 			Assert.AreEqual(0, trainer.ErrorCode, trainer.ErrorString);
-
 			Assert.IsTrue(loaded.isValid, loaded.ErrorString);
 			Assert.AreEqual(fileName, loaded.FileName);
 			Assert.AreEqual(3, loaded.RequiredInputSize);
